@@ -218,6 +218,10 @@ public class game_ui : MonoBehaviour
 
 	public virtual void turn_audio(int id)
 	{
+		player_data.sound = player_data.sound == 0 ? 1 : 0;
+		player_data.music = player_data.music == 0 ? 1 : 0;
+		PlayerPrefs.SetInt("sound", player_data.sound);
+		PlayerPrefs.SetInt("music", player_data.music);
 	}
 
 	public virtual void setup_car_button()

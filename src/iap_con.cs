@@ -31,7 +31,14 @@ public class iap_con : MonoBehaviour{
 		onsale_button.SetActive(false);
 		
 		isready=false;
+		GoogleIAB.billingSupportedEvent+=iap_ready;
+		GoogleIAB.purchaseSucceededEvent+=iap_con_paid;
 		GoogleIAB.init(product_key);
+	}
+	
+	public virtual void OnDestroy(){
+		GoogleIAB.billingSupportedEvent-=iap_ready;
+		GoogleIAB.purchaseSucceededEvent-=iap_con_paid;
 	}
 	
 	
