@@ -65,6 +65,17 @@ public static class game
 		return lines;
 	}
 
+	/// <summary>The menu opens on a profile that an earlier run saved.</summary>
+	public static void menu(Action<player_data_c> edit)
+	{
+		fresh();
+		load("main");
+		edit(player_data.cg);
+		save();
+		restart();
+		load("main");
+	}
+
 	public static T find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
 
 	public static string text(string path) { return find<UILabel>(path).text; }
