@@ -30,7 +30,6 @@ public class menu_tests
 	[Fact]
 	public void the_menu_shows_the_profile()
 	{
-		PlayerPrefs.SetInt("sound", 1);
 		game.menu(p =>
 		{
 			PlayerPrefs.SetInt("sound", 1);
@@ -248,10 +247,11 @@ public class menu_tests
 		game.load("main");
 		game.run("click ui/menu/more_games");
 		Assert.Contains("open url: " + player_data.more_game_url, game.output.ToString());
-		game.run("click ui/menu/help", "wait 0.7");
-		Assert.Equal("help", Player.scene);
-		game.load("main");
 		game.run("click ui/menu/quit", "wait 1");
 		Assert.True(Player.quit);
+		game.fresh();
+		game.load("main");
+		game.run("click ui/menu/help", "wait 0.7");
+		Assert.Equal("help", Player.scene);
 	}
 }
