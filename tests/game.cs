@@ -76,6 +76,27 @@ public static class game
 		load("main");
 	}
 
+	/// <summary>A mission opened from the menu, on a new profile that edit may change.</summary>
+	public static game_manager battle(int stage, int mission, Action<player_data_c> edit = null)
+	{
+		fresh();
+		load("main");
+		edit?.Invoke(player_data.cg);
+		player_data.cur_stage = stage;
+		player_data.cur_mission = mission;
+		load("game", 0.7f);
+		return UnityEngine.Object.FindObjectOfType<game_manager>();
+	}
+
+	public static GameObject[] enemies() { return GameObject.FindGameObjectsWithTag("enemy"); }
+
+	/// <summary>The enemies stay where they are and hold their fire.</summary>
+	public static void calm() { foreach (GameObject e in enemies()) e.GetComponent<ai_con>().enabled = false; }
+
+	public static void kill(GameObject car) { car.SendMessage("get_damage", 1000000); }
+
+	public static int count(string name) { return UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
+
 	public static T find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
 
 	public static string text(string path) { return find<UILabel>(path).text; }
