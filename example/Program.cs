@@ -62,7 +62,7 @@ public static class Program
 		Console.WriteLine("scene: " + Player.scene);
 		GameObject at = path == null ? null : GameObject.Find(path);
 		if (path != null && !at) Console.WriteLine("no " + path);
-		foreach (Transform t in at ? new[] { at.transform } : UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).ToArray()) show(t);
+		else foreach (Transform t in at ? new[] { at.transform } : UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).ToArray()) show(t);
 	}
 
 	static void show(Transform t)

@@ -94,6 +94,7 @@ public class car_button : MonoBehaviour{
 			ammo.text=game_data.be.car_data[id].car_ammo.ToString();
 		}
 		else{
+			weapon_ui.spriteName=get_weapon_name(game_data.be.car_data[id].car_weapon);
 			ammo.text="∞";
 		}
 		

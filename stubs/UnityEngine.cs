@@ -162,7 +162,7 @@ namespace UnityEngine
 		[NonSerialized] internal Transform parent_t;
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
 		public Vector3 localPosition;
-		public Quaternion localRotation = Quaternion.identity;
+		internal Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent

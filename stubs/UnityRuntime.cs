@@ -35,7 +35,7 @@ namespace UnityEngine
 		public static float GetAxis(string axisName) { return axisName == "Vertical" ? vertical : axisName == "Horizontal" ? horizontal : 0; }
 	}
 
-	public enum RuntimePlatform { Android, IPhonePlayer }
+	public enum RuntimePlatform { Android }
 
 	public static class Application
 	{
@@ -79,7 +79,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60;
+		const float field_of_view = 60;
 		static Camera cached;
 		static int cached_frame = -1;
 
@@ -97,7 +97,7 @@ namespace UnityEngine
 			}
 		}
 
-		float focal { get { return Screen.height / 2f / (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2); } }
+		float focal { get { return Screen.height / 2f / (float)Math.Tan(field_of_view * Mathf.Deg2Rad / 2); } }
 
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{

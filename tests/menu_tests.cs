@@ -143,7 +143,7 @@ public class menu_tests
 		Assert.Equal(4, (int)player_data.cg.car_team[1]);
 		Assert.Equal(0, (int)player_data.cg.car_store[0]);
 		Assert.Equal("car_04", game.find<UISprite>("ui/team/slot_2/car").spriteName);
-		Assert.True(game.shown("ui/garage/grid/0000(Clone)"));
+		Assert.Equal("weapon_0", game.find<UISprite>("ui/garage/grid/0000(Clone)/weapon").spriteName);
 		game.run("click ui/team/slot_3");
 		Assert.Contains("can't reach ui/team/slot_3", game.output.ToString());
 	}
