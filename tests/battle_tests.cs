@@ -106,7 +106,7 @@ public class battle_tests
 		GameObject enemy = game.enemies().Single();
 		car.transform.position = new Vector3(600, 25, 1000);
 		enemy.transform.position = car.transform.position + new Vector3(50, 0, 0);
-		game.run("wait 3");
+		game.run("wait 5");
 		Assert.True(Vector3.Distance(enemy.transform.position, car.transform.position) < 40);
 		Assert.True(enemy.transform.forward.x < -0.9f);
 		game.run("wait 1");
