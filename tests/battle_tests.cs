@@ -159,8 +159,7 @@ public class battle_tests
 		Assert.True(player_data.is_last_win);
 		game.load("game", 0.7f);
 		gm = Object.FindObjectOfType<game_manager>();
-		game.calm();
-		game.run("wait 50");
+		gm.game_time = 51;
 		for (int i = 0; i < 5 && !gm.game_finished; i++)
 		{
 			foreach (GameObject e in game.enemies()) game.kill(e);
