@@ -16,7 +16,7 @@ public static class game
 	/// <summary>A phone on which the game never ran; statics are as a new process has them.</summary>
 	public static void fresh(int help = 1)
 	{
-		PlayerPrefs.file = Path.Combine(Path.GetTempPath(), "car_battle_tests.json");
+		PlayerPrefs.file = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.tests.json");
 		PlayerPrefs.DeleteAll();
 		if (help != 0) PlayerPrefs.SetInt("help", help);
 		restart();
