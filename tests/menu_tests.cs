@@ -16,7 +16,8 @@ public class menu_tests
 		Assert.Equal(new[] { 0, 0, 0, 0, 0, 0, 0 }, player_data.cg.weapon_data);
 		Assert.Equal(5, player_data.cg.car_team.length);
 		Assert.Equal(60, player_data.cg.mission_data.Length);
-		Assert.Equal(0, player_data.onsale_data[0] + player_data.onsale_data[1] - 5 + player_data.onsale_data[2] - 10);
+		Assert.Equal(new[] { 0, 5, 10 }, player_data.onsale_data);
+		Assert.Equal(player_data.start_time, PlayerPrefs.GetString("start_time"));
 		player_data.cg.coin = 1234;
 		player_data.cg.car_store.Add(3);
 		game.save();
