@@ -119,8 +119,9 @@ public class battle_tests
 	{
 		game_manager gm = game.battle(0, 0, p => { p.unlocked_slot = new[] { 1, 1, 1, 0, 0 }; p.car_team[1] = 2; p.car_team[2] = 3; });
 		game.calm();
+		game.run("wait 0.5");
 		Vector3 at = gm.player_all[0].transform.position;
-		game.run("click ui/hud/car_2/button", "wait 0.1");
+		game.run("click ui/hud/car_2/button", "wait 0.6");
 		Assert.True(gm.player_all[1].activeSelf && !gm.player_all[0].activeSelf);
 		Assert.Equal(at, gm.player_all[1].transform.position);
 		Assert.Same(gm.player_all[1], gm.cam_con.target);
