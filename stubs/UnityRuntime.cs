@@ -233,11 +233,10 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
+	/// <summary>No address that takes a form can be reached here, so its fields go nowhere.</summary>
 	public class WWWForm
 	{
-		internal Dictionary<string, string> fields = new Dictionary<string, string>();
-
-		public void AddField(string fieldName, string value) { fields[fieldName] = value; }
+		public void AddField(string fieldName, string value) { }
 	}
 
 	/// <summary>A download; file:// addresses are read from disk, relative ones from the program's
