@@ -83,11 +83,13 @@ public static class scenes
 		return cam;
 	}
 
-	static void music()
+	static AudioSource music()
 	{
 		GameObject m = obj("music");
-		m.AddComponent<AudioSource>().loop = true;
+		AudioSource a = m.AddComponent<AudioSource>();
+		a.loop = true;
 		m.AddComponent<music_con>();
+		return a;
 	}
 
 	static admob_con admob(GameObject o)
@@ -320,8 +322,7 @@ public static class scenes
 		game_data gd = g.AddComponent<game_data>();
 		gd.be = load_game_data();
 		admob(g);
-		music();
-		gm.music_audio = GameObject.Find("music").GetComponent<AudioSource>();
+		gm.music_audio = music();
 		gm.win_music = clip("win");
 		gm.lose_music = clip("lose");
 		gm.game_data = gd;
