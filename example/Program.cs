@@ -38,7 +38,7 @@ public static class Program
 			case "press": notify(w[1], "OnPress", true); break;
 			case "release": notify(w[1], "OnPress", false); break;
 			case "drive": Player.drive(number(w[1]), number(w[2])); break;
-			case "tap": Player.tap(number(w[1]), number(w[2])); break;
+			case "tap": Player.tap(number(w[1]), number(w[2])); Player.run_frame(0); break;
 			case "screen": screen(w.Length > 1 ? w[1] : null); break;
 			case "quit": Player.quit = true; break;
 			default: Console.WriteLine("unknown command: " + line); break;
@@ -47,13 +47,15 @@ public static class Program
 
 	static float number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-	/// <summary>As NGUI: only an active object whose collider, if it has one, is enabled.</summary>
+	/// <summary>As NGUI: only an active object whose collider, if it has one, is enabled, while a
+	/// UICamera takes touches. The touch's frame then runs.</summary>
 	static void notify(string path, string message, object value)
 	{
 		GameObject go = GameObject.Find(path);
 		Collider c = go ? go.GetComponent<Collider>() : null;
-		if (!go || c && !c.enabled) Console.WriteLine("can't reach " + path);
+		if (!go || c && !c.enabled || !UnityEngine.Object.FindObjectsOfType<UICamera>().Any(u => u.enabled)) Console.WriteLine("can't reach " + path);
 		else UICamera.Notify(go, message, value);
+		Player.run_frame(0);
 	}
 
 	/// <summary>Prints the scene's name and the active labels and sprites that are within the UI's view.</summary>

@@ -383,6 +383,7 @@ public class game_manager : MonoBehaviour
 			game_ui.game_win();
 			player_data.cg.coin = player_data.cg.coin + final_coin;
 			player_data.cg.exp = player_data.cg.exp + final_exp;
+			player_data.save_data();
 			StartCoroutine(change_music(true));
 			player_data.is_last_win = true;
 		}else{

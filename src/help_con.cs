@@ -21,8 +21,8 @@ public class help_con : MonoBehaviour
 
 	/// <summary>
 	/// Swaps the real profile for a fixed tutorial profile. Anything written to player_data.cg
-	/// during the tutorial goes to that profile, and the real one comes back only when open_help
-	/// reaches end_help.
+	/// during the tutorial goes to that profile, and the real one comes back when the help scene
+	/// ends, by end_help or by leaving it early (OnDestroy).
 	/// </summary>
 	public virtual void Start()
 	{
@@ -96,6 +96,12 @@ public class help_con : MonoBehaviour
 		in_help = false;
 		loading.levelname = "main";
 		Application.LoadLevel("loading");
+	}
+
+	public virtual void OnDestroy()
+	{
+		player_data.cg = data_cache;
+		in_help = false;
 	}
 
 	public virtual void Main()

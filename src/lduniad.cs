@@ -46,7 +46,8 @@ public class lduniad : MonoBehaviour{
 
 	[System.NonSerialized]
 	public static Texture2D[] ad_tex;
-	public bool[] is_ad_in_download;
+	[System.NonSerialized]
+	public static bool[] is_ad_in_download;
 	
 
 	[System.NonSerialized]

@@ -68,7 +68,7 @@ public class player_data : MonoBehaviour{
 		return data;
 	}
 	
-	public virtual void save_data(){
+	public static void save_data(){
 		PlayerPrefs.SetString("player_data",JsonConvert.SerializeObject(cg));
 	}
 	

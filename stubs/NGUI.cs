@@ -53,5 +53,5 @@ public class UICamera : MonoBehaviour
 
 public static class NGUITools
 {
-	public static void PlaySound(AudioClip clip, float volume, float pitch) { Console.WriteLine("sound: " + clip?.name); }
+	public static void PlaySound(AudioClip clip, float volume, float pitch) { if (volume > 0) Console.WriteLine("sound: " + clip?.name); }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the rest of the Unity engine (UnityEngine) that the scripts call: time, input,
 // screen, camera, physics, sound, PlayerPrefs, Application and downloads. Nothing is drawn or
-// played: a sound played once is printed.
+// played: a sound played once is printed, unless its volume is 0.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -223,7 +223,7 @@ namespace UnityEngine
 
 		public void Play() { }
 
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { Console.WriteLine("sound: " + clip?.name); }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { if (volume > 0) Console.WriteLine("sound: " + clip?.name); }
 	}
 
 	public class WaitForSeconds

@@ -69,6 +69,7 @@ public class ad_tests
 		Assert.Equal(1, lduniad.cur_ad_id);
 		game.run("click ui/menu/more_games", "tap 889 360", "wait 0.1");
 		Assert.DoesNotContain("open url", said);
+		Assert.Contains("can't reach ui/menu/more_games", said);
 		Assert.Equal(2, lduniad.cur_ad_id);
 		game.run("tap 391 360", "wait 0.1", "tap 391 360", "wait 0.1", "tap 640 360", "wait 0.1");
 		Assert.Contains("open url: market://details?id=ad_game_1", said);
@@ -78,5 +79,21 @@ public class ad_tests
 		Assert.Contains("open url: " + player_data.more_game_url, said);
 		game.load("main");
 		Assert.False(game.shown("camera/ad"));
+	}
+
+	[Fact]
+	public void a_picture_that_failed_to_download_is_passed_over_on_a_later_visit()
+	{
+		game.fresh();
+		game.load("main");
+		lduniad ad = game.find<lduniad>("camera");
+		lduniad.ad_info_cache = null;
+		ad.ad_url = "file://ad/ad_list_missing_picture.json";
+		ad.Start();
+		game.run("wait 101");
+		Assert.Equal(new[] { true, false, true }, lduniad.ad_tex.Select(t => (bool)t));
+		game.load("main");
+		Assert.True(game.shown("camera/ad/picture"));
+		Assert.Equal(2, lduniad.cur_ad_id);
 	}
 }

@@ -93,7 +93,7 @@ public class battle_tests
 		Assert.Equal("30/" + (60 + clip), game.text("ui/hud/ammo"));
 		w.ammo_all = 0;
 		w.clip_last = 1;
-		game.run("press ui/hud/fire", "wait 0.03", "release ui/hud/fire", "wait 0.1");
+		game.run("press ui/hud/fire", "release ui/hud/fire", "wait 0.1");
 		Assert.Equal("weapon_0", game.find<UISprite>("ui/hud/weapon").spriteName);
 		Assert.Equal("20/∞", game.text("ui/hud/ammo"));
 	}
@@ -169,6 +169,11 @@ public class battle_tests
 		Assert.False(game.shown("ui/win/star_3"));
 		Assert.Equal(151 + 36, player_data.cg.coin);
 		Assert.Equal(3, player_data.cg.mission_data[0].star);
+		int best = player_data.cg.mission_data[0].best_time;
+		game.run("click ui/win/shop", "wait 1", "click ui/menu/quit");
+		game.restart();
+		game.load("main");
+		Assert.Equal(new[] { 151 + 36, 8, 3, best }, new[] { player_data.cg.coin, player_data.cg.exp, player_data.cg.mission_data[0].star, player_data.cg.mission_data[0].best_time });
 	}
 
 	[Fact]
@@ -269,5 +274,21 @@ public class battle_tests
 		Assert.Equal(new[] { 777, 1 }, new[] { player_data.cg.coin, PlayerPrefs.GetInt("help") });
 		game.run("wait 0.6");
 		Assert.Equal("main", Player.scene);
+	}
+
+	[Fact]
+	public void leaving_the_tutorial_early_gives_back_the_player_profile()
+	{
+		game.menu(p => { PlayerPrefs.SetInt("help", 0); p.coin = 4321; p.lv = 7; p.car_team[0] = 3; });
+		game.run("click ui/menu/help", "wait 2", "click ui/hud/pause", "click ui/pause/shop", "wait 1.5");
+		Assert.Equal(new[] { "main", "4321", "LV.7", "car_03" }, new[] { Player.scene, game.text("ui/top/coin"), game.text("ui/top/lv"), game.find<UISprite>("ui/team/slot_1/car").spriteName });
+		game.run("click ui/mission/mission_1", "wait 1.5");
+		Assert.Equal(new[] { 4321, 7, 0 }, new[] { player_data.cg.coin, player_data.cg.lv, PlayerPrefs.GetInt("help") });
+		Assert.Contains("\"coin\":4321", PlayerPrefs.GetString("player_data"));
+		Assert.True(Object.FindObjectOfType<game_manager>().enemy_id > 0);
+		game.run("click ui/hud/pause", "click ui/pause/shop", "wait 1.5", "click ui/menu/help", "wait 2", "click ui/hud/pause", "click ui/pause/restart", "wait 1.5");
+		Assert.Equal("game", Player.scene);
+		Assert.True(Object.FindObjectOfType<game_manager>().enemy_id > 0);
+		Assert.Equal("car_03", game.find<UISprite>("ui/hud/car_1/icon").spriteName);
 	}
 }

@@ -30,7 +30,8 @@ public static class game
 		player_data.is_last_win = false;
 		help_con.in_help = false;
 		lduniad.ad_info_cache = null;
-		lduniad.ad_time = lduniad.cur_ad_id = 0;
+		lduniad.cur_ad_id = 0;
+		lduniad.ad_time = Time.time; // 0 at a new process's start, as Time.time is
 		Time.timeScale = 1;
 		Player.quit = false;
 		Player.drive(0, 0);
@@ -103,5 +104,5 @@ public static class game
 
 	public static bool shown(string path) { return GameObject.Find(path); }
 
-	public static void save() { UnityEngine.Object.FindObjectOfType<player_data>().save_data(); }
+	public static void save() { player_data.save_data(); }
 }

@@ -65,15 +65,17 @@ public class menu_tests
 	[Fact]
 	public void a_car_is_bought_only_with_the_coins_and_the_level()
 	{
-		game.menu(p => { p.coin = 700; p.lv = 3; });
-		game.run("click ui/shop/grid/0002(Clone)/buy", "wait 0.1");
+		game.menu(p => { p.coin = 700; p.lv = 3; p.car_store.Add(5); });
+		game.run("click ui/shop/grid/0002(Clone)/buy");
 		Assert.Equal(100, player_data.cg.coin);
-		Assert.Equal(2, (int)player_data.cg.car_store[0]);
-		Assert.True(game.shown("ui/garage/grid/0002(Clone)"));
+		Assert.Equal(new[] { 5, 2 }, player_data.cg.car_store.Cast<int>());
+		string[] garage = game.screen("ui/garage");
+		Assert.Equal(garage.Distinct(), garage);
+		Assert.Contains("ui/garage/grid/0002(Clone)/car [car_02]", garage);
 		game.run("click ui/shop/grid/0001(Clone)/buy", "wait 0.1");
 		Assert.Contains("sound: failed", game.output.ToString());
 		Assert.Equal(100, player_data.cg.coin);
-		Assert.Equal(1, player_data.cg.car_store.length);
+		Assert.Equal(2, player_data.cg.car_store.length);
 		Assert.False(game.shown("ui/shop/grid/0004(Clone)/buy"));
 		player_data.cg.coin = 5000;
 		ui.buy_car(4);
@@ -174,9 +176,12 @@ public class menu_tests
 		game.restart();
 		game.load("main");
 		Assert.Equal(new[] { "OFF", "OFF", "OFF" }, new[] { "sound", "music", "shadow" }.Select(n => game.text("ui/settings/" + n + "/state")));
-		game.run("click ui/settings/music", "wait 0.5");
+		game.run("click ui/weapon/weapon_1/upgrade");
+		Assert.DoesNotContain("sound:", game.output.ToString());
+		game.run("click ui/settings/music", "click ui/settings/sound", "wait 0.5", "click ui/weapon/weapon_1/upgrade");
 		Assert.Equal("ON", game.text("ui/settings/music/state"));
 		Assert.Equal(0.5f, game.find<AudioSource>("music").volume);
+		Assert.Contains("sound: failed", game.output.ToString());
 	}
 
 	[Fact]
