@@ -53,8 +53,7 @@ public static class Program
 	{
 		GameObject go = GameObject.Find(path);
 		Collider c = go ? go.GetComponent<Collider>() : null;
-		if (!go || c && !c.enabled || !UnityEngine.Object.FindObjectsOfType<UICamera>().Any(u => u.enabled)) Console.WriteLine("can't reach " + path);
-		else UICamera.Notify(go, message, value);
+		if (!go || c && !c.enabled || !UICamera.Notify(go, message, value)) Console.WriteLine("can't reach " + path);
 		Player.run_frame(0);
 	}
 

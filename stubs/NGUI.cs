@@ -44,10 +44,12 @@ public class UITweener : MonoBehaviour
 
 public class UICamera : MonoBehaviour
 {
-	/// <summary>Sends an event to an active object while a UICamera is enabled.</summary>
-	public static void Notify(GameObject go, string funcName, object obj)
+	/// <summary>Sends an event to an active object while a UICamera is enabled; says whether it was sent.</summary>
+	public static bool Notify(GameObject go, string funcName, object obj)
 	{
-		if (go && FindObjectsOfType<UICamera>().Any(c => c.enabled)) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+		if (!go || !FindObjectsOfType<UICamera>().Any(c => c.enabled)) return false;
+		go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+		return true;
 	}
 }
 
