@@ -72,7 +72,7 @@ public static class game
 		fresh();
 		load("main");
 		edit(player_data.cg);
-		save();
+		player_data.save_data();
 		restart();
 		load("main");
 	}
@@ -103,6 +103,4 @@ public static class game
 	public static string text(string path) { return find<UILabel>(path).text; }
 
 	public static bool shown(string path) { return GameObject.Find(path); }
-
-	public static void save() { player_data.save_data(); }
 }

@@ -20,7 +20,7 @@ public class menu_tests
 		Assert.Equal(player_data.start_time, PlayerPrefs.GetString("start_time"));
 		player_data.cg.coin = 1234;
 		player_data.cg.car_store.Add(3);
-		game.save();
+		player_data.save_data();
 		game.restart();
 		game.load("main");
 		Assert.Equal(1234, player_data.cg.coin);
