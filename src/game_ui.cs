@@ -337,7 +337,7 @@ public class game_ui : MonoBehaviour
 		{
 			screen_pos = default(Vector3);
 			// (2000, 2000) parks the marker outside the visible UI. Markers show only for targets
-			// that are off screen.
+			// that are off screen; a target behind the camera always is.
 			screen_pos = new Vector3((float)2000, (float)2000, (float)0);
 			if (j < Extensions.get_length(all_enemy))
 			{
@@ -347,7 +347,7 @@ public class game_ui : MonoBehaviour
 				if (all_enemy[j].activeSelf)
 				{
 					screen_pos = Camera.main.WorldToScreenPoint(all_enemy[j].transform.position);
-					if (!(screen_pos.x <= 0) && !(screen_pos.x >= Screen.width) && !(screen_pos.y <= 0) && !(screen_pos.y >= Screen.height))
+					if (tempet.z > 0 && !(screen_pos.x <= 0) && !(screen_pos.x >= Screen.width) && !(screen_pos.y <= 0) && !(screen_pos.y >= Screen.height))
 						screen_pos = new Vector3((float)2000, (float)2000, (float)0);
 					else
 					{

@@ -155,8 +155,8 @@ public class lduniad : MonoBehaviour{
 		if(string.IsNullOrEmpty(www.error) && www.texture){
 			if(!ad_tex[id])print("add ad tex!");
 			ad_tex[id] = www.texture;
-			is_ad_in_download[id]=false;
 		}
+		is_ad_in_download[id]=false;
 	}
 	
 	

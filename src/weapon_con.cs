@@ -62,6 +62,7 @@ public class weapon_con : MonoBehaviour
 					for ( int lp=0 ; lp < 6 ; lp ++ ){
 						rand_dir = new Vector3( (0.5f - Random.value) * 1 , (0.5f - Random.value) * 0.05f, (0.5f - Random.value) * 1);
 						local_dir = weapon[weapon_id].fire_effect.transform.forward + rand_dir;  
+						distance = 100;
 						if ( Physics.Raycast( new Vector3(fire_position.x , transform.root.position.y + 2 , fire_position.z) - transform.forward * 2 , local_dir , out hit , 100  ) ){
 							distance = hit.distance;
 							if ( hit.transform.root.tag == tag ){
