@@ -227,7 +227,7 @@ public class battle_tests
 		Assert.Equal(711, game.find<Transform>("ui/marks/item(Clone)").localPosition.x, 1);
 		Assert.Equal(-400, game.find<Transform>("ui/marks/enemy(Clone)").localPosition.y, 1);
 		Assert.Contains("ui/marks/item(Clone) [mark_item]", game.screen("ui/marks"));
-		game.enemies()[0].transform.position = car.position - car.forward * 1000;
+		game.enemies()[0].transform.position = Camera.main.transform.position - Camera.main.transform.forward * 20;
 		game.run("wait 0.6");
 		Assert.Equal(-400, game.find<Transform>("ui/marks/enemy(Clone)").localPosition.y, 1);
 		game.run("wait 12");
