@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityScript.Lang;
-using Boo.Lang;
 
 [System.Serializable]
 public class game_manager : MonoBehaviour

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using Array = UnityScript.Lang.Array;
-using Extensions = UnityScript.Lang.Extensions;
 
 [Serializable]
 public class game_ui : MonoBehaviour
@@ -227,9 +225,9 @@ public class game_ui : MonoBehaviour
 	public virtual void setup_car_button()
 	{
 		int i = 0;
-		while (i < Extensions.get_length(player_car_icon))
+		while (i < player_car_icon.Length)
 		{
-			player_car_icon[i].spriteName = get_car_name(RuntimeServices.UnboxInt32((object)player_data.cg.car_team[i]));
+			player_car_icon[i].spriteName = get_car_name((int)player_data.cg.car_team[i]);
 			// An unlocked_slot of 0 means locked: the lock shows and the button hides. Assumes
 			// car_team and unlocked_slot are at least as long as player_car_icon.
 			if (player_data.cg.unlocked_slot[i] == 0)
@@ -288,7 +286,7 @@ public class game_ui : MonoBehaviour
 	public virtual void Update()
 	{
 		int i = 0;
-		while (i < Extensions.get_length(all_player_state))
+		while (i < all_player_state.Length)
 		{
 			// Assumes player_hp_bar and all_weapon_con are at least as long as all_player_state.
 			player_hp_bar[i].value = all_player_state[i].hp / all_player_state[i].max_hp;
@@ -315,7 +313,7 @@ public class game_ui : MonoBehaviour
 		// Bars past the number of cars are left untouched. Any car scaled above 1.1 on x moves the
 		// boss mark; with several, the last one in the array wins.
 		for (; i < all_hp_bar_array.length; i++)
-			if (i < Extensions.get_length(all_car_state))
+			if (i < all_car_state.Length)
 			{
 				(all_hp_bar_array[i] as UIProgressBar).value = all_car_state[i].hp / all_car_state[i].max_hp;
 				pos = default(Vector3);
@@ -339,7 +337,7 @@ public class game_ui : MonoBehaviour
 			// (2000, 2000) parks the marker outside the visible UI. Markers show only for targets
 			// that are off screen; a target behind the camera always is.
 			screen_pos = new Vector3((float)2000, (float)2000, (float)0);
-			if (j < Extensions.get_length(all_enemy))
+			if (j < all_enemy.Length)
 			{
 				Vector3 tempet;
 				tempet = default(Vector3);
@@ -388,7 +386,7 @@ public class game_ui : MonoBehaviour
 			screen_pos = new Vector3((float)2000, (float)2000, (float)0);
 			// Also skips entries destroyed since the last refresh. Items behind the camera get no
 			// marker, unlike enemies.
-			if (k < Extensions.get_length(all_item) && all_item[k])
+			if (k < all_item.Length && all_item[k])
 			{
 				Vector3 localPos;
 				localPos = default(Vector3);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -47,7 +46,7 @@ public class main_ui : MonoBehaviour
 
 	public virtual void ui_upgrade_weapon(int id)
 	{
-		if (global::player_data.cg.weapon_data[id] < Extensions.get_length((System.Array)game_data.be.weapon_data[id].upgrade_price) - 1)
+		if (global::player_data.cg.weapon_data[id] < game_data.be.weapon_data[id].upgrade_price.Length - 1)
 		{
 			if (global::player_data.cg.coin >= game_data.be.weapon_data[id].upgrade_price[global::player_data.cg.weapon_data[id]] && global::player_data.cg.lv >= game_data.be.weapon_data[id].unlock_lv)
 			{
@@ -88,7 +87,7 @@ public class main_ui : MonoBehaviour
 		int num = default(int);
 		for (num = 0; num < global::player_data.cg.car_store.length; num++)
 		{
-			if (RuntimeServices.EqualityOperator(global::player_data.cg.car_store[num], id))
+			if ((int)global::player_data.cg.car_store[num] == id)
 			{
 				((CollectionBase)global::player_data.cg.car_store).RemoveAt(num);
 				break;
@@ -104,16 +103,16 @@ public class main_ui : MonoBehaviour
 	public virtual void check_exp_lv()
 	{
 		int num = default(int);
-		if (global::player_data.cg.lv < Extensions.get_length((System.Array)game_data.be.exp_lv) - 1)
+		if (global::player_data.cg.lv < game_data.be.exp_lv.Length - 1)
 		{
 			while (global::player_data.cg.exp >= game_data.be.exp_lv[global::player_data.cg.lv])
 			{
 				global::player_data.cg.exp -= game_data.be.exp_lv[global::player_data.cg.lv];
 				global::player_data.cg.lv++;
 				num++;
-				if (global::player_data.cg.lv >= Extensions.get_length((System.Array)game_data.be.exp_lv))
+				if (global::player_data.cg.lv >= game_data.be.exp_lv.Length)
 				{
-					global::player_data.cg.lv = Extensions.get_length((System.Array)game_data.be.exp_lv) - 1;
+					global::player_data.cg.lv = game_data.be.exp_lv.Length - 1;
 					break;
 				}
 			}
@@ -141,7 +140,7 @@ public class main_ui : MonoBehaviour
 
 	public virtual void select_car(int id)
 	{
-		refresh_car_store(id, RuntimeServices.UnboxInt32(global::player_data.cg.car_team[global::player_data.cur_slot]));
+		refresh_car_store(id, (int)global::player_data.cg.car_team[global::player_data.cur_slot]);
 		global::player_data.cg.car_team[global::player_data.cur_slot] = id;
 		player_data.save_data();
 		main_ui_show.refresh_all_car();
@@ -158,7 +157,7 @@ public class main_ui : MonoBehaviour
 		int num = default(int);
 		for (num = 0; num < global::player_data.cg.car_store.length; num++)
 		{
-			if (RuntimeServices.EqualityOperator(global::player_data.cg.car_store[num], id_in))
+			if ((int)global::player_data.cg.car_store[num] == id_in)
 			{
 				((CollectionBase)global::player_data.cg.car_store).RemoveAt(num);
 				break;
@@ -317,7 +316,7 @@ public class main_ui : MonoBehaviour
 		print("on sale:" + id);
 		global::player_data.cg.coin += game_data.be.onsale_data[global::player_data.onsale_data[id]].coin;
 		int num = default(int);
-		for (num = 0; num < Extensions.get_length((System.Array)game_data.be.onsale_data[global::player_data.onsale_data[id]].car_id); num++)
+		for (num = 0; num < game_data.be.onsale_data[global::player_data.onsale_data[id]].car_id.Length; num++)
 		{
 			int num2 = default(int);
 			num2 = game_data.be.onsale_data[global::player_data.onsale_data[id]].car_id[num];

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -101,7 +100,7 @@ public class main_ui_show : MonoBehaviour
 	{
 		int num = default(int);
 		num = 0;
-		while (num < Extensions.get_length((System.Array)stage_com))
+		while (num < stage_com.Length)
 		{
 			stage_com[num].text = get_stage_com(num).ToString("f2") + " %";
 			num++;
@@ -121,7 +120,7 @@ public class main_ui_show : MonoBehaviour
 		}
 		all_car_shop_button = new UnityScript.Lang.Array();
 		num = 0;
-		while (num < Extensions.get_length((System.Array)game_data.be.car_data))
+		while (num < game_data.be.car_data.Length)
 		{
 			car_button.setup_car_shop_button(num);
 			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(car_button.gameObject, car_button.transform.position, car_button.transform.rotation);
@@ -148,7 +147,7 @@ public class main_ui_show : MonoBehaviour
 		num = 0;
 		while (num < player_data.cg.car_store.length)
 		{
-			car_store_buton.setup_select_car_button(RuntimeServices.UnboxInt32(player_data.cg.car_store[num]));
+			car_store_buton.setup_select_car_button((int)player_data.cg.car_store[num]);
 			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(car_store_buton.gameObject, car_store_buton.transform.position, car_store_buton.transform.rotation);
 			gameObject.transform.parent = car_store_buton.transform.parent;
 			gameObject.transform.localPosition = car_store_buton.transform.localPosition;
@@ -169,7 +168,7 @@ public class main_ui_show : MonoBehaviour
 		num = 0;
 		while (num < player_data.cg.car_store.length)
 		{
-			car_show_button.setup_show_car_icon(RuntimeServices.UnboxInt32(player_data.cg.car_store[num]));
+			car_show_button.setup_show_car_icon((int)player_data.cg.car_store[num]);
 			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(car_show_button.gameObject, car_show_button.transform.position, car_show_button.transform.rotation);
 			gameObject.transform.parent = car_show_button.transform.parent;
 			gameObject.transform.localPosition = car_show_button.transform.localPosition;
@@ -186,7 +185,7 @@ public class main_ui_show : MonoBehaviour
 	{
 		star_label.text = player_data.all_star + "/180";
 		lv.text = "LV." + player_data.cg.lv;
-		if (player_data.cg.lv < Extensions.get_length((System.Array)game_data.be.exp_lv))
+		if (player_data.cg.lv < game_data.be.exp_lv.Length)
 		{
 			exp.text = ("EXP:" + player_data.cg.exp + "/" + game_data.be.exp_lv[player_data.cg.lv]);
 		}
@@ -197,14 +196,14 @@ public class main_ui_show : MonoBehaviour
 		coin.text = player_data.cg.coin.ToString();
 		int num = default(int);
 		num = 0;
-		while (num < Extensions.get_length((System.Array)weapon_lv))
+		while (num < weapon_lv.Length)
 		{
 			weapon_lv[num].text = "LV." + (player_data.cg.weapon_data[num] + 1);
 			num++;
 		}
 		stage_title.text = "STAGE - " + (player_data.cur_stage + 1);
 		num = 0;
-		while (num < Extensions.get_length((System.Array)mission_title))
+		while (num < mission_title.Length)
 		{
 			mission_title[num].text = (player_data.cur_stage + 1) + " - " + (num + 1);
 			mission_time[num].text = ("BEST TIME:" + "\n" + player_data.cg.mission_data[player_data.cur_stage * 10 + num].best_time + " s");
@@ -236,7 +235,7 @@ public class main_ui_show : MonoBehaviour
 			num++;
 		}
 		num = 0;
-		while (num < Extensions.get_length((System.Array)weapon_des))
+		while (num < weapon_des.Length)
 		{
 			weapon_des[num].text = get_weapon_des(num);
 			if (player_data.cg.lv >= game_data.be.weapon_data[num].unlock_lv)
@@ -252,18 +251,18 @@ public class main_ui_show : MonoBehaviour
 				weapon_price[num].transform.parent.gameObject.SetActive(false);
 			}
 			weapon_price[num].text = game_data.be.weapon_data[num].upgrade_price[player_data.cg.weapon_data[num]].ToString();
-			if (player_data.cg.weapon_data[num] >= Extensions.get_length((System.Array)game_data.be.weapon_data[num].upgrade_price) - 1)
+			if (player_data.cg.weapon_data[num] >= game_data.be.weapon_data[num].upgrade_price.Length - 1)
 			{
 				weapon_price[num].transform.parent.gameObject.SetActive(false);
 			}
 			num++;
 		}
 		num = 0;
-		while (num < Extensions.get_length((System.Array)slot_car_ui))
+		while (num < slot_car_ui.Length)
 		{
 			if (num == 0)
 			{
-				slot_car_ui[num].spriteName = get_car_name(RuntimeServices.UnboxInt32(player_data.cg.car_team[num]));
+				slot_car_ui[num].spriteName = get_car_name((int)player_data.cg.car_team[num]);
 			}
 			else
 			{
@@ -290,7 +289,7 @@ public class main_ui_show : MonoBehaviour
 					slot_lock[num].SetActive(false);
 					unlock_button[num].SetActive(false);
 				}
-				slot_car_ui[num].spriteName = get_car_name(RuntimeServices.UnboxInt32(player_data.cg.car_team[num]));
+				slot_car_ui[num].spriteName = get_car_name((int)player_data.cg.car_team[num]);
 			}
 			num++;
 		}
