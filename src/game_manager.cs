@@ -92,8 +92,8 @@ public class game_manager : MonoBehaviour
 	
 	public virtual void get_all_damage()
 	{
-		damage_all = new float[((game_data.be.weapon_data as ICollection).Count)];
-		damage_org_all = new float[((game_data.be.weapon_data as ICollection).Count)];
+		damage_all = new float[game_data.be.weapon_data.Length];
+		damage_org_all = new float[game_data.be.weapon_data.Length];
 		for ( int i = 0; i < (game_data.be.weapon_data).Length; i++ )
 		{
 			damage_org_all[(i )] = game_data.be.weapon_data[(i )].damage;
@@ -112,20 +112,20 @@ public class game_manager : MonoBehaviour
 		
 		for ( int i = 0; i < (player_data.cg.car_team).length; i++ )
 		{
-			go = (GameObject.Instantiate(all_prefab[(int)((player_data.cg.car_team[(i)]))],player_pos,all_prefab[(int)((player_data.cg.car_team[(i)]))].transform.rotation) as GameObject);
+			go = (GameObject.Instantiate(all_prefab[(int)player_data.cg.car_team[i]],player_pos,all_prefab[(int)player_data.cg.car_team[i]].transform.rotation) as GameObject);
 			player_all[(i)] = go;
 			state_con_all[(i)] = go.GetComponent<state_con>();
-			state_con_all[(i)].hp = game_data.be.car_data[(int)((player_data.cg.car_team[(i)]))].car_hp;
-			state_con_all[(i)].max_hp = game_data.be.car_data[(int)((player_data.cg.car_team[(i)]))].car_hp;
+			state_con_all[(i)].hp = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_hp;
+			state_con_all[(i)].max_hp = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_hp;
 			
 			car_con cc = null;
 			cc = go.GetComponent<car_con>();
-			cc.speed = game_data.be.car_data[(int)((player_data.cg.car_team[(i)]))].car_speed;
+			cc.speed = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_speed;
 			
 			wc[(i)] = go.GetComponent<car_con>().weapon_con;
 			wc[(i)].clear_ammo();
-			wc[(i)].change_weapon(game_data.be.car_data[(int)((player_data.cg.car_team[(i)]))].car_weapon);
-			wc[(i)].weapon[(wc[(i)].weapon_id)].ammo_all = game_data.be.car_data[(int)((player_data.cg.car_team[(i)]))].car_ammo;		
+			wc[(i)].change_weapon(game_data.be.car_data[(int)player_data.cg.car_team[i]].car_weapon);
+			wc[(i)].weapon[(wc[(i)].weapon_id)].ammo_all = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_ammo;		
 			wc[(i)].setup_damage(damage_all,1);
 			// The whole team spawns at one point and stays inactive. Only the current car is
 			// enabled below.
@@ -184,7 +184,7 @@ public class game_manager : MonoBehaviour
 			if ( (player_data.cur_mission == 4 || player_data.cur_mission == 9) && enemy_id == max_game_score-1 )
 			{
 				b = player_data.cur_stage+10;
-				go = (GameObject.Instantiate(all_prefab[(int)(b)],get_enemy_born_pos(),all_prefab[(int)(b)].transform.rotation) as GameObject);
+				go = (GameObject.Instantiate(all_prefab[b],get_enemy_born_pos(),all_prefab[b].transform.rotation) as GameObject);
 				cc = go.GetComponent<ai_con>();
 				cc.enabled = true;
 				cc2 = go.GetComponent<car_con>();
@@ -209,7 +209,7 @@ public class game_manager : MonoBehaviour
 			}else{
 				b = (int)UnityEngine.Random.Range(player_data.cur_stage*1.4F,enemy_type);
 			
-				go = (GameObject.Instantiate(all_prefab[(int)(b)],get_enemy_born_pos(),all_prefab[(int)(b)].transform.rotation) as GameObject);
+				go = (GameObject.Instantiate(all_prefab[b],get_enemy_born_pos(),all_prefab[b].transform.rotation) as GameObject);
 
 				cc = go.GetComponent<ai_con>();
 				cc.enabled = true;
@@ -238,9 +238,9 @@ public class game_manager : MonoBehaviour
 			
 			state_con cc3 = null;
 			cc3 = go.GetComponent<state_con>();
-			cc3.hp = game_data.be.car_data[(int)(b)].car_hp*life_p;
-			cc3.max_hp = game_data.be.car_data[(int)(b)].car_hp*life_p;
-			cc2.speed = game_data.be.car_data[(int)(b)].car_speed*spd_p;
+			cc3.hp = game_data.be.car_data[b].car_hp*life_p;
+			cc3.max_hp = game_data.be.car_data[b].car_hp*life_p;
+			cc2.speed = game_data.be.car_data[b].car_speed*spd_p;
 			cc2.weapon_con.setup_damage(damage_org_all,dmg_p);
 			
 			i = i + 1;

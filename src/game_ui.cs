@@ -98,14 +98,14 @@ public class game_ui : MonoBehaviour
 			new_mark_enemy.transform.localScale = mark_enemy.transform.localScale;
 			new_mark_enemy.transform.localPosition = mark_enemy.transform.localPosition;
 			new_mark_enemy.SetActive(true);
-			mark_enemy_all.Add(new_mark_enemy as GameObject);
+			mark_enemy_all.Add(new_mark_enemy);
 			GameObject new_mark_item = null;
 			new_mark_item = (GameObject)Instantiate(mark_item, mark_item.transform.position, mark_item.transform.rotation);
 			new_mark_item.transform.parent = mark_item.transform.parent;
 			new_mark_item.transform.localScale = mark_item.transform.localScale;
 			new_mark_item.transform.localPosition = mark_item.transform.localPosition;
 			new_mark_item.SetActive(true);
-			mark_item_all.Add(new_mark_item as GameObject);
+			mark_item_all.Add(new_mark_item);
 		}
 		// Runs after the pools exist, so the first LateUpdate already has cars, enemies and items
 		// to place.
@@ -123,7 +123,7 @@ public class game_ui : MonoBehaviour
 			damage_uilabel = new_damage.GetComponentInChildren<UILabel>();
 			all_damage_array.Add(damage_uilabel);
 		}
-		yield return new WaitForSeconds((float)0.2f);
+		yield return new WaitForSeconds(0.2f);
 		setup_car_button();
 	}
 
@@ -152,8 +152,8 @@ public class game_ui : MonoBehaviour
 		dmg_pos.y += UnityEngine.Random.value * 10;
 		dmg_pos.z = 0;
 		(all_damage_array[damage_id] as UILabel).text = dmg.ToString("f1");
-		((all_damage_array[damage_id] as UILabel).transform.parent as Transform).transform.localPosition = dmg_pos;
-		UITweener[] tween_all = ((all_damage_array[damage_id] as UILabel).transform as Transform).GetComponents<UITweener>();
+		(all_damage_array[damage_id] as UILabel).transform.parent.localPosition = dmg_pos;
+		UITweener[] tween_all = (all_damage_array[damage_id] as UILabel).transform.GetComponents<UITweener>();
 		foreach (UITweener tween in tween_all)
 		{
 			tween.ResetToBeginning();
@@ -176,7 +176,7 @@ public class game_ui : MonoBehaviour
 	/// </summary>
 	public virtual void pause_game(int id)
 	{
-		Time.timeScale = (float)0;
+		Time.timeScale = 0;
 		pause_bar.SetActive(true);
 	}
 
@@ -191,9 +191,9 @@ public class game_ui : MonoBehaviour
 		// finish while the game is paused.
 		Time.timeScale = 1;
 		gameObject.SendMessage("destroy_ad", SendMessageOptions.DontRequireReceiver);
-		yield return new WaitForSeconds((float)0.1f);
+		yield return new WaitForSeconds(0.1f);
 		gameObject.SendMessage("show_inter_ad", SendMessageOptions.DontRequireReceiver);
-		yield return new WaitForSeconds((float)0.2f);
+		yield return new WaitForSeconds(0.2f);
 		loading.levelname = "main";
 		Application.LoadLevel("loading");
 	}
@@ -203,14 +203,14 @@ public class game_ui : MonoBehaviour
 		gameObject.SendMessage("destroy_ad", SendMessageOptions.DontRequireReceiver);
 		// Time.timeScale is global and survives scene loads, so a restart from pause must reset
 		// it.
-		Time.timeScale = (float)1;
+		Time.timeScale = 1;
 		loading.levelname = "game";
 		Application.LoadLevel("loading");
 	}
 
 	public virtual void resume(int id)
 	{
-		Time.timeScale = (float)1;
+		Time.timeScale = 1;
 		pause_bar.SetActive(false);
 	}
 
@@ -336,7 +336,7 @@ public class game_ui : MonoBehaviour
 			screen_pos = default(Vector3);
 			// (2000, 2000) parks the marker outside the visible UI. Markers show only for targets
 			// that are off screen; a target behind the camera always is.
-			screen_pos = new Vector3((float)2000, (float)2000, (float)0);
+			screen_pos = new Vector3(2000, 2000, 0);
 			if (j < all_enemy.Length)
 			{
 				Vector3 tempet;
@@ -346,7 +346,7 @@ public class game_ui : MonoBehaviour
 				{
 					screen_pos = Camera.main.WorldToScreenPoint(all_enemy[j].transform.position);
 					if (tempet.z > 0 && !(screen_pos.x <= 0) && !(screen_pos.x >= Screen.width) && !(screen_pos.y <= 0) && !(screen_pos.y >= Screen.height))
-						screen_pos = new Vector3((float)2000, (float)2000, (float)0);
+						screen_pos = new Vector3(2000, 2000, 0);
 					else
 					{
 						if (!(screen_pos.x >= 0))
@@ -383,7 +383,7 @@ public class game_ui : MonoBehaviour
 		for (; k < mark_item_all.length; k++)
 		{
 			screen_pos = default(Vector3);
-			screen_pos = new Vector3((float)2000, (float)2000, (float)0);
+			screen_pos = new Vector3(2000, 2000, 0);
 			// Also skips entries destroyed since the last refresh. Items behind the camera get no
 			// marker, unlike enemies.
 			if (k < all_item.Length && all_item[k])
@@ -395,7 +395,7 @@ public class game_ui : MonoBehaviour
 				{
 					screen_pos = Camera.main.WorldToScreenPoint(all_item[k].transform.position);
 					if (!(screen_pos.x <= 0) && !(screen_pos.x >= Screen.width) && !(screen_pos.y <= 0) && !(screen_pos.y >= Screen.height))
-						screen_pos = new Vector3((float)2000, (float)2000, (float)0);
+						screen_pos = new Vector3(2000, 2000, 0);
 					else
 					{
 						if (!(screen_pos.x >= 0))
@@ -431,6 +431,6 @@ public class game_ui : MonoBehaviour
 	{
 		// Refreshes cars, enemies and items every 0.5 s after a 1 s delay, so new spawns get bars
 		// and markers.
-		InvokeRepeating("update_car_state", (float)1, 0.5f);
+		InvokeRepeating("update_car_state", 1, 0.5f);
 	}
 }

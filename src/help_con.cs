@@ -51,39 +51,39 @@ public class help_con : MonoBehaviour
 	public virtual IEnumerator open_help()
 	{
 		help_bar[help_id].SetActive(true);
-		yield return new WaitForSeconds((float)7);
+		yield return new WaitForSeconds(7);
 		close_all();
 		help_id++;
 		help_bar[help_id].SetActive(true);
-		yield return new WaitForSeconds((float)5);
+		yield return new WaitForSeconds(5);
 		close_all();
 		help_id++;
 		help_bar[help_id].SetActive(true);
-		yield return new WaitForSeconds((float)3);
+		yield return new WaitForSeconds(3);
 		close_all();
 		help_id++;
 		help_bar[help_id].SetActive(true);
-		yield return new WaitForSeconds((float)3);
+		yield return new WaitForSeconds(3);
 		close_all();
 		help_id++;
 		help_bar[help_id].SetActive(true);
-		yield return new WaitForSeconds((float)4);
+		yield return new WaitForSeconds(4);
 		close_all();
 		help_id++;
 		help_bar[help_id].SetActive(true);
-		yield return new WaitForSeconds((float)6);
+		yield return new WaitForSeconds(6);
 		close_all();
 		help_id++;
 		help_bar[help_id].SetActive(true);
-		yield return new WaitForSeconds((float)6);
+		yield return new WaitForSeconds(6);
 		close_all();
 		help_id++;
 		help_bar[help_id].SetActive(true);
-		yield return new WaitForSeconds((float)4);
+		yield return new WaitForSeconds(4);
 		close_all();
 		help_id++;
 		help_bar[help_id].SetActive(true);
-		yield return new WaitForSeconds((float)4);
+		yield return new WaitForSeconds(4);
 		close_all();
 		end_help();
 	}

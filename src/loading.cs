@@ -15,7 +15,7 @@ public class loading : MonoBehaviour
 	{
 		print("load:" + levelname);
 		// Keeps the loading scene on screen briefly before the synchronous load.
-		yield return new WaitForSeconds((float)0.5f);
+		yield return new WaitForSeconds(0.5f);
 		Application.LoadLevel(levelname);
 	}
 

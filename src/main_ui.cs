@@ -89,7 +89,7 @@ public class main_ui : MonoBehaviour
 		{
 			if ((int)global::player_data.cg.car_store[num] == id)
 			{
-				((CollectionBase)global::player_data.cg.car_store).RemoveAt(num);
+				global::player_data.cg.car_store.RemoveAt(num);
 				break;
 			}
 		}
@@ -159,7 +159,7 @@ public class main_ui : MonoBehaviour
 		{
 			if ((int)global::player_data.cg.car_store[num] == id_in)
 			{
-				((CollectionBase)global::player_data.cg.car_store).RemoveAt(num);
+				global::player_data.cg.car_store.RemoveAt(num);
 				break;
 			}
 		}
@@ -380,7 +380,7 @@ public class main_ui : MonoBehaviour
 
 	public virtual void play_failed_sound()
 	{
-		AudioSource.PlayClipAtPoint(failed_sound, Camera.main.transform.position, (float)(1 - PlayerPrefs.GetInt("sound")));
+		AudioSource.PlayClipAtPoint(failed_sound, Camera.main.transform.position, 1 - PlayerPrefs.GetInt("sound"));
 	}
 
 	public virtual void quit_game(int id)

@@ -398,7 +398,7 @@ public class main_ui_show : MonoBehaviour
 		UITweener uITweener = null;
 		uITweener = car_store_bar.GetComponent<UITweener>();
 		uITweener.Play(false);
-		NGUITools.PlaySound(audioClip, (float)(1 - PlayerPrefs.GetInt("sound")), (1f));
+		NGUITools.PlaySound(audioClip, 1 - PlayerPrefs.GetInt("sound"), 1f);
 	}
 
 	public virtual void Main()

@@ -88,7 +88,7 @@ public class turret_con : MonoBehaviour
 	
 	public void aim (){
 		// A root scaled above 1.05 turns 30% faster.
-		if ( transform.root.transform.localScale.x > 1.05f )
+		if ( transform.root.localScale.x > 1.05f )
 		transform.forward = Vector3.Lerp(transform.forward , (target.transform.position - transform.position).normalized , Time.deltaTime * rot * 1.3f );
 		else transform.forward = Vector3.Lerp(transform.forward , (target.transform.position - transform.position).normalized , Time.deltaTime * rot );
 		
