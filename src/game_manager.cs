@@ -50,7 +50,7 @@ public class game_manager : MonoBehaviour
 		player_pos = get_born_pos();
 		max_life = 0;
 		
-		for ( int i = 0; i < (player_data.cg.unlocked_slot).Length; i++ )
+		for ( int i = 0; i < player_data.cg.unlocked_slot.Length; i++ )
 		{
 			if ( player_data.cg.unlocked_slot[i] > 0 )
 			{
@@ -94,12 +94,12 @@ public class game_manager : MonoBehaviour
 	{
 		damage_all = new float[game_data.be.weapon_data.Length];
 		damage_org_all = new float[game_data.be.weapon_data.Length];
-		for ( int i = 0; i < (game_data.be.weapon_data).Length; i++ )
+		for ( int i = 0; i < game_data.be.weapon_data.Length; i++ )
 		{
-			damage_org_all[(i )] = game_data.be.weapon_data[(i )].damage;
+			damage_org_all[i] = game_data.be.weapon_data[i].damage;
 			// Player damage includes upgrades, for example 10 + 2 * 3 = 16. Enemies scale the base
 			// damages in damage_org_all by dmg_p instead.
-			damage_all[(i )] = game_data.be.weapon_data[(i )].damage + player_data.cg.weapon_data[(i )]*game_data.be.weapon_data[(i )].damage_upgrade;
+			damage_all[i] = game_data.be.weapon_data[i].damage + player_data.cg.weapon_data[i]*game_data.be.weapon_data[i].damage_upgrade;
 		}
 	}
 	
@@ -113,27 +113,27 @@ public class game_manager : MonoBehaviour
 		for ( int i = 0; i < (player_data.cg.car_team).length; i++ )
 		{
 			go = (GameObject.Instantiate(all_prefab[(int)player_data.cg.car_team[i]],player_pos,all_prefab[(int)player_data.cg.car_team[i]].transform.rotation) as GameObject);
-			player_all[(i)] = go;
-			state_con_all[(i)] = go.GetComponent<state_con>();
-			state_con_all[(i)].hp = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_hp;
-			state_con_all[(i)].max_hp = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_hp;
+			player_all[i] = go;
+			state_con_all[i] = go.GetComponent<state_con>();
+			state_con_all[i].hp = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_hp;
+			state_con_all[i].max_hp = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_hp;
 			
 			car_con cc = null;
 			cc = go.GetComponent<car_con>();
 			cc.speed = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_speed;
 			
-			wc[(i)] = go.GetComponent<car_con>().weapon_con;
-			wc[(i)].clear_ammo();
-			wc[(i)].change_weapon(game_data.be.car_data[(int)player_data.cg.car_team[i]].car_weapon);
-			wc[(i)].weapon[(wc[(i)].weapon_id)].ammo_all = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_ammo;		
-			wc[(i)].setup_damage(damage_all,1);
+			wc[i] = go.GetComponent<car_con>().weapon_con;
+			wc[i].clear_ammo();
+			wc[i].change_weapon(game_data.be.car_data[(int)player_data.cg.car_team[i]].car_weapon);
+			wc[i].weapon[wc[i].weapon_id].ammo_all = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_ammo;		
+			wc[i].setup_damage(damage_all,1);
 			// The whole team spawns at one point and stays inactive. Only the current car is
 			// enabled below.
 			go.SetActive(false);
 		}
 		
 		cam_con.target = player_all[player_car_id];
-		cam_con.car_con = (player_all[player_car_id].GetComponent<car_con>());
+		cam_con.car_con = player_all[player_car_id].GetComponent<car_con>();
 		player_all[player_car_id].SetActive(true);
 		game_ui.cur_player_car = player_car_id;
 		game_ui.all_player_car = player_all;
@@ -259,12 +259,12 @@ public class game_manager : MonoBehaviour
 	{
 		// A new wave starts once the score reaches the number of enemies spawned so far. After
 		// wave 2 is spawned, wave is 3 and the next match ends the game as a win.
-		if ( game_score >= enemy_id && !(help_con.in_help) )
+		if ( game_score >= enemy_id && !help_con.in_help )
 		{
 			if ( wave <= 2 )
 			{
 				born_enemy();
-			}else if ( !(game_finished) )
+			}else if ( !game_finished )
 			{
 				game_finish(true);
 			}			
@@ -281,7 +281,7 @@ public class game_manager : MonoBehaviour
 			old_life = max_life;
 		}
 		
-		if ( max_life <= 0 && !(game_finished) )
+		if ( max_life <= 0 && !game_finished )
 		{
 			game_finish(false);
 		}
@@ -291,11 +291,11 @@ public class game_manager : MonoBehaviour
 	{
 		int i = 0;
 		
-		for ( int j = 0; j < (player_all).Length; j++ )
+		for ( int j = 0; j < player_all.Length; j++ )
 		{
 			// Every entry of player_all is read, so car_team is expected to fill all five slots.
 			// If no car qualifies, 0 is returned.
-			if ( player_all[(j)].transform.tag != "dead" && player_data.cg.unlocked_slot[(j)] != 0 )
+			if ( player_all[j].transform.tag != "dead" && player_data.cg.unlocked_slot[j] != 0 )
 			{
 				i = j;
 				break;
@@ -307,7 +307,7 @@ public class game_manager : MonoBehaviour
 	
 	public void Update()
 	{
-		if ( !(game_finished) )
+		if ( !game_finished )
 		{
 			game_time = game_time + Time.deltaTime;
 			item_time = item_time + Time.deltaTime;
@@ -333,9 +333,9 @@ public class game_manager : MonoBehaviour
 			final_exp = player_data.cur_stage*11 + player_data.cur_mission*1 + 4;
 			
 			// A best_time of 0 means no time has been recorded yet.
-			if ( (player_data.cg.mission_data[(cur_mis)].best_time > game_time || player_data.cg.mission_data[(cur_mis)].best_time == 0) )
+			if ( player_data.cg.mission_data[cur_mis].best_time > game_time || player_data.cg.mission_data[cur_mis].best_time == 0 )
 			{
-				player_data.cg.mission_data[(cur_mis)].best_time = (int)(game_time);
+				player_data.cg.mission_data[cur_mis].best_time = (int)game_time;
 			}
 			
 			quest = new bool[3];
@@ -353,12 +353,12 @@ public class game_manager : MonoBehaviour
 			
 			float life_left = 0;
 			float life_all = 0;
-			for ( int i = 0; i < (state_con_all).Length; i++ )
+			for ( int i = 0; i < state_con_all.Length; i++ )
 			{
-				if ( player_data.cg.unlocked_slot[(i )] != 0 )
+				if ( player_data.cg.unlocked_slot[i] != 0 )
 				{
-					life_left = life_left + state_con_all[(i )].hp;
-					life_all = life_all + state_con_all[(i )].max_hp;
+					life_left = life_left + state_con_all[i].hp;
+					life_all = life_all + state_con_all[i].max_hp;
 				}
 			}	
 			
@@ -370,9 +370,9 @@ public class game_manager : MonoBehaviour
 			}
 			
 			// The three-star coin bonus is paid only when the stored star count first rises to 3.
-			if ( player_data.cg.mission_data[(cur_mis)].star < star_get )
+			if ( player_data.cg.mission_data[cur_mis].star < star_get )
 			{
-				player_data.cg.mission_data[(cur_mis)].star = star_get;
+				player_data.cg.mission_data[cur_mis].star = star_get;
 				if ( star_get == 3 )
 				{
 					final_coin = final_coin + player_data.cur_stage*116 + player_data.cur_mission*9 + 115;
@@ -450,7 +450,7 @@ public class game_manager : MonoBehaviour
 			}else{
 				z = z - UnityEngine.Random.value;
 			}
-			v3 = player_all[(player_car_id)].transform.position + new Vector3(x*40,100,z*40);
+			v3 = player_all[player_car_id].transform.position + new Vector3(x*40,100,z*40);
 			if ( Physics.Raycast(v3, -Vector3.up, out hit,150) ) {
 				if ( hit.point.y < 21 )
 				{
@@ -487,28 +487,28 @@ public class game_manager : MonoBehaviour
 		int old_car_id = player_car_id;
 		
 		// The old car is hidden only when both cars are alive.
-		if ( player_all[(old_car_id)].transform.tag != "dead" && player_all[(id)].transform.tag != "dead" )
+		if ( player_all[old_car_id].transform.tag != "dead" && player_all[id].transform.tag != "dead" )
 		{
-			player_all[(old_car_id)].SetActive(false);
+			player_all[old_car_id].SetActive(false);
 		}
 		
-		if ( player_all[(id)].transform.tag != "dead" )
+		if ( player_all[id].transform.tag != "dead" )
 		{
 			player_car_id = id;
 			
 			// The new car takes the old car's place if it is still alive, otherwise a fresh spawn
 			// point.
-			if ( player_all[(old_car_id)].transform.tag != "dead" )
+			if ( player_all[old_car_id].transform.tag != "dead" )
 			{
-				player_all[(player_car_id)].transform.position = player_all[(old_car_id)].transform.position;
+				player_all[player_car_id].transform.position = player_all[old_car_id].transform.position;
 			}else{
-				player_all[(player_car_id)].transform.position = get_born_pos();
+				player_all[player_car_id].transform.position = get_born_pos();
 			}
 			
-			cam_con.target = player_all[(player_car_id)];
-			cam_con.car_con = (player_all[(player_car_id)].GetComponent<car_con>());
+			cam_con.target = player_all[player_car_id];
+			cam_con.car_con = player_all[player_car_id].GetComponent<car_con>();
 			
-			player_all[(player_car_id)].SetActive(true);
+			player_all[player_car_id].SetActive(true);
 			
 			game_ui.cur_player_car = player_car_id;
 		}
