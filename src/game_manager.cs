@@ -171,10 +171,10 @@ public class game_manager : MonoBehaviour
 		
 		while ( i < enemy_need )
 		{	
-			ai_con cc = null;
-			car_con cc2 = null;
-			int a = 0;
-			int b = 0;
+			ai_con ai = null;
+			car_con cc = null;
+			int weapon_id = 0;
+			int car_id = 0;
 			float life_p = 0;
 			float dmg_p = 0;
 			float spd_p = 0;
@@ -183,23 +183,23 @@ public class game_manager : MonoBehaviour
 			// its prefab index is cur_stage+10 and it is scaled up by 15%.
 			if ( (player_data.cur_mission == 4 || player_data.cur_mission == 9) && enemy_id == max_game_score-1 )
 			{
-				b = player_data.cur_stage+10;
-				go = (GameObject.Instantiate(all_prefab[b],get_enemy_born_pos(),all_prefab[b].transform.rotation) as GameObject);
-				cc = go.GetComponent<ai_con>();
-				cc.enabled = true;
-				cc2 = go.GetComponent<car_con>();
-				a = player_data.cur_stage+2;
-				if ( a > game_data.be.weapon_data.Length-1 )
+				car_id = player_data.cur_stage+10;
+				go = (GameObject.Instantiate(all_prefab[car_id],get_enemy_born_pos(),all_prefab[car_id].transform.rotation) as GameObject);
+				ai = go.GetComponent<ai_con>();
+				ai.enabled = true;
+				cc = go.GetComponent<car_con>();
+				weapon_id = player_data.cur_stage+2;
+				if ( weapon_id > game_data.be.weapon_data.Length-1 )
 				{
-					a = game_data.be.weapon_data.Length-1;
+					weapon_id = game_data.be.weapon_data.Length-1;
 				}
-				cc2.weapon_con.ai_change_weapon(a);
+				cc.weapon_con.ai_change_weapon(weapon_id);
 				go.transform.localScale = new Vector3(1.15F,1.15F,1.15F);
 				go.SetActive(true);
 				
 				life_p = 0.4F + player_data.cur_stage*0.4F;
 				// Weapon 5 gets a much smaller damage multiplier than the others.
-				if ( a != 5 )
+				if ( weapon_id != 5 )
 				{
 					dmg_p = 1.9F + player_data.cur_stage*0.8F;
 				}else{
@@ -207,25 +207,25 @@ public class game_manager : MonoBehaviour
 				}
 				spd_p = 0.7F + player_data.cur_stage*0.05F;
 			}else{
-				b = (int)UnityEngine.Random.Range(player_data.cur_stage*1.4F,enemy_type);
+				car_id = (int)UnityEngine.Random.Range(player_data.cur_stage*1.4F,enemy_type);
 			
-				go = (GameObject.Instantiate(all_prefab[b],get_enemy_born_pos(),all_prefab[b].transform.rotation) as GameObject);
+				go = (GameObject.Instantiate(all_prefab[car_id],get_enemy_born_pos(),all_prefab[car_id].transform.rotation) as GameObject);
 
-				cc = go.GetComponent<ai_con>();
-				cc.enabled = true;
-				cc2 = go.GetComponent<car_con>();	
+				ai = go.GetComponent<ai_con>();
+				ai.enabled = true;
+				cc = go.GetComponent<car_con>();	
 				if ( player_data.cur_stage == 0 )
 				{
-					a = UnityEngine.Random.Range(0,weapon_type);
+					weapon_id = UnityEngine.Random.Range(0,weapon_type);
 				}else{
-					a = UnityEngine.Random.Range(1,weapon_type);
+					weapon_id = UnityEngine.Random.Range(1,weapon_type);
 				}
 				
-				cc2.weapon_con.ai_change_weapon(a);
+				cc.weapon_con.ai_change_weapon(weapon_id);
 				go.SetActive(true);
 				
 				life_p = 0.25F + player_data.cur_stage*0.15F;
-				if ( a != 5 )
+				if ( weapon_id != 5 )
 				{
 					dmg_p = 0.9F + player_data.cur_stage*0.7F;
 				}else{
@@ -236,12 +236,11 @@ public class game_manager : MonoBehaviour
 			
 			enemy_id = enemy_id + 1;
 			
-			state_con cc3 = null;
-			cc3 = go.GetComponent<state_con>();
-			cc3.hp = game_data.be.car_data[b].car_hp*life_p;
-			cc3.max_hp = game_data.be.car_data[b].car_hp*life_p;
-			cc2.speed = game_data.be.car_data[b].car_speed*spd_p;
-			cc2.weapon_con.setup_damage(damage_org_all,dmg_p);
+			state_con sc = go.GetComponent<state_con>();
+			sc.hp = game_data.be.car_data[car_id].car_hp*life_p;
+			sc.max_hp = game_data.be.car_data[car_id].car_hp*life_p;
+			cc.speed = game_data.be.car_data[car_id].car_speed*spd_p;
+			cc.weapon_con.setup_damage(damage_org_all,dmg_p);
 			
 			i = i + 1;
 		}
