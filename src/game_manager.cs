@@ -118,8 +118,7 @@ public class game_manager : MonoBehaviour
 			state_con_all[i].hp = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_hp;
 			state_con_all[i].max_hp = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_hp;
 			
-			car_con cc = null;
-			cc = go.GetComponent<car_con>();
+			car_con cc = go.GetComponent<car_con>();
 			cc.speed = game_data.be.car_data[(int)player_data.cg.car_team[i]].car_speed;
 			
 			wc[i] = go.GetComponent<car_con>().weapon_con;

@@ -83,24 +83,19 @@ public class game_ui : MonoBehaviour
 		mark_item_all = new Array();
 		for (int i = 0; i < 30; i++)
 		{
-			GameObject new_hp = null;
-			new_hp = (GameObject)Instantiate(hp_bar_org, hp_bar_org.transform.position, hp_bar_org.transform.rotation);
+			GameObject new_hp = (GameObject)Instantiate(hp_bar_org, hp_bar_org.transform.position, hp_bar_org.transform.rotation);
 			new_hp.transform.parent = hp_bar_org.transform.parent;
 			new_hp.transform.localScale = hp_bar_org.transform.localScale;
 			new_hp.transform.localPosition = hp_bar_org.transform.localPosition;
 			new_hp.SetActive(true);
-			UIProgressBar uiprogressbar = null;
-			uiprogressbar = new_hp.GetComponent<UIProgressBar>();
-			all_hp_bar_array.Add(uiprogressbar as UIProgressBar);
-			GameObject new_mark_enemy = null;
-			new_mark_enemy = (GameObject)Instantiate(mark_enemy, mark_enemy.transform.position, mark_enemy.transform.rotation);
+			all_hp_bar_array.Add(new_hp.GetComponent<UIProgressBar>());
+			GameObject new_mark_enemy = (GameObject)Instantiate(mark_enemy, mark_enemy.transform.position, mark_enemy.transform.rotation);
 			new_mark_enemy.transform.parent = mark_enemy.transform.parent;
 			new_mark_enemy.transform.localScale = mark_enemy.transform.localScale;
 			new_mark_enemy.transform.localPosition = mark_enemy.transform.localPosition;
 			new_mark_enemy.SetActive(true);
 			mark_enemy_all.Add(new_mark_enemy);
-			GameObject new_mark_item = null;
-			new_mark_item = (GameObject)Instantiate(mark_item, mark_item.transform.position, mark_item.transform.rotation);
+			GameObject new_mark_item = (GameObject)Instantiate(mark_item, mark_item.transform.position, mark_item.transform.rotation);
 			new_mark_item.transform.parent = mark_item.transform.parent;
 			new_mark_item.transform.localScale = mark_item.transform.localScale;
 			new_mark_item.transform.localPosition = mark_item.transform.localPosition;
@@ -113,15 +108,12 @@ public class game_ui : MonoBehaviour
 		all_damage_array = new Array();
 		for (int j = 0; j < 30; j++)
 		{
-			GameObject new_damage = null;
-			new_damage = (GameObject)Instantiate(damage_org, damage_org.transform.position, damage_org.transform.rotation);
+			GameObject new_damage = (GameObject)Instantiate(damage_org, damage_org.transform.position, damage_org.transform.rotation);
 			new_damage.transform.parent = damage_org.transform.parent;
 			new_damage.transform.localScale = damage_org.transform.localScale;
 			new_damage.transform.localPosition = damage_org.transform.localPosition;
 			new_damage.SetActive(true);
-			UILabel damage_uilabel = null;
-			damage_uilabel = new_damage.GetComponentInChildren<UILabel>();
-			all_damage_array.Add(damage_uilabel);
+			all_damage_array.Add(new_damage.GetComponentInChildren<UILabel>());
 		}
 		yield return new WaitForSeconds(0.2f);
 		setup_car_button();
@@ -139,9 +131,7 @@ public class game_ui : MonoBehaviour
 		// Maps a screen point to UI space, where height spans -400..400 and width is scaled by
 		// aspect. On 1920x1080, the point (1440, 810) gives x = 0.5 * (768000/1080 = 711, integer
 		// division) = 355.5 and y = 0.5 * 400 = 200.
-		Vector3 dmg_pos;
-		dmg_pos = default(Vector3);
-		dmg_pos = Camera.main.WorldToScreenPoint(pos);
+		Vector3 dmg_pos = Camera.main.WorldToScreenPoint(pos);
 		dmg_pos.x = dmg_pos.x - Screen.width / 2;
 		dmg_pos.x = dmg_pos.x / (Screen.width / 2);
 		dmg_pos.x = dmg_pos.x * (400 * Screen.width / Screen.height);
@@ -316,7 +306,6 @@ public class game_ui : MonoBehaviour
 			if (i < all_car_state.Length)
 			{
 				(all_hp_bar_array[i] as UIProgressBar).value = all_car_state[i].hp / all_car_state[i].max_hp;
-				pos = default(Vector3);
 				pos = Camera.main.WorldToScreenPoint(all_car_state[i].transform.position);
 				pos.x = pos.x - Screen.width / 2;
 				pos.x = pos.x / (Screen.width / 2);
@@ -333,19 +322,16 @@ public class game_ui : MonoBehaviour
 		Vector3 screen_pos;
 		for (; j < mark_enemy_all.length; j++)
 		{
-			screen_pos = default(Vector3);
 			// (2000, 2000) parks the marker outside the visible UI. Markers show only for targets
 			// that are off screen; a target behind the camera always is.
 			screen_pos = new Vector3(2000, 2000, 0);
 			if (j < all_enemy.Length)
 			{
-				Vector3 tempet;
-				tempet = default(Vector3);
-				tempet = Camera.main.transform.InverseTransformPoint(all_enemy[j].transform.position);
+				Vector3 local_pos = Camera.main.transform.InverseTransformPoint(all_enemy[j].transform.position);
 				if (all_enemy[j].activeSelf)
 				{
 					screen_pos = Camera.main.WorldToScreenPoint(all_enemy[j].transform.position);
-					if (tempet.z > 0 && !(screen_pos.x <= 0) && !(screen_pos.x >= Screen.width) && !(screen_pos.y <= 0) && !(screen_pos.y >= Screen.height))
+					if (local_pos.z > 0 && !(screen_pos.x <= 0) && !(screen_pos.x >= Screen.width) && !(screen_pos.y <= 0) && !(screen_pos.y >= Screen.height))
 						screen_pos = new Vector3(2000, 2000, 0);
 					else
 					{
@@ -359,7 +345,7 @@ public class game_ui : MonoBehaviour
 							screen_pos.y = Screen.height;
 						// Points behind the camera project mirrored, so the marker is pinned to
 						// the bottom edge with x flipped.
-						if (!(tempet.z > 0))
+						if (!(local_pos.z > 0))
 						{
 							screen_pos.y = 0;
 							screen_pos.x = Screen.width - screen_pos.x;
@@ -382,16 +368,13 @@ public class game_ui : MonoBehaviour
 		int k = 0;
 		for (; k < mark_item_all.length; k++)
 		{
-			screen_pos = default(Vector3);
 			screen_pos = new Vector3(2000, 2000, 0);
 			// Also skips entries destroyed since the last refresh. Items behind the camera get no
 			// marker, unlike enemies.
 			if (k < all_item.Length && all_item[k])
 			{
-				Vector3 localPos;
-				localPos = default(Vector3);
-				localPos = Camera.main.transform.InverseTransformPoint(all_item[k].transform.position);
-				if (all_item[k].activeSelf && !(localPos.z <= 0))
+				Vector3 local_pos = Camera.main.transform.InverseTransformPoint(all_item[k].transform.position);
+				if (all_item[k].activeSelf && !(local_pos.z <= 0))
 				{
 					screen_pos = Camera.main.WorldToScreenPoint(all_item[k].transform.position);
 					if (!(screen_pos.x <= 0) && !(screen_pos.x >= Screen.width) && !(screen_pos.y <= 0) && !(screen_pos.y >= Screen.height))
