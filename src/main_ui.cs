@@ -36,8 +36,7 @@ public class main_ui : MonoBehaviour
 			onsale_bar.SetActive(true);
 		}
 		yield return new WaitForSeconds(0.1f);
-		TimeSpan time_span = default(TimeSpan);
-		time_span = DateTime.Now - DateTime.Parse("5/1/2016 19:17:41 PM");
+		TimeSpan time_span = DateTime.Now - DateTime.Parse("5/1/2016 19:17:41 PM");
 		if (global::player_data.cg.mission_data[2].star > 0 && PlayerPrefs.GetInt("rating") == 0 && !(time_span.TotalSeconds <= 0.0))
 		{
 			main_ui_show.show_rating_bar();
@@ -84,8 +83,7 @@ public class main_ui : MonoBehaviour
 
 	public virtual void sell_car(int id)
 	{
-		int num = default(int);
-		for (num = 0; num < global::player_data.cg.car_store.length; num++)
+		for (int num = 0; num < global::player_data.cg.car_store.length; num++)
 		{
 			if ((int)global::player_data.cg.car_store[num] == id)
 			{
@@ -102,14 +100,14 @@ public class main_ui : MonoBehaviour
 
 	public virtual void check_exp_lv()
 	{
-		int num = default(int);
+		int lv_up = 0;
 		if (global::player_data.cg.lv < game_data.be.exp_lv.Length - 1)
 		{
 			while (global::player_data.cg.exp >= game_data.be.exp_lv[global::player_data.cg.lv])
 			{
 				global::player_data.cg.exp -= game_data.be.exp_lv[global::player_data.cg.lv];
 				global::player_data.cg.lv++;
-				num++;
+				lv_up++;
 				if (global::player_data.cg.lv >= game_data.be.exp_lv.Length)
 				{
 					global::player_data.cg.lv = game_data.be.exp_lv.Length - 1;
@@ -117,7 +115,7 @@ public class main_ui : MonoBehaviour
 				}
 			}
 		}
-		if (num != 0)
+		if (lv_up != 0)
 		{
 			main_ui_show.refresh_car_shop();
 		}
@@ -154,8 +152,7 @@ public class main_ui : MonoBehaviour
 
 	public virtual void refresh_car_store(int id_in, int id_out)
 	{
-		int num = default(int);
-		for (num = 0; num < global::player_data.cg.car_store.length; num++)
+		for (int num = 0; num < global::player_data.cg.car_store.length; num++)
 		{
 			if ((int)global::player_data.cg.car_store[num] == id_in)
 			{
@@ -315,12 +312,9 @@ public class main_ui : MonoBehaviour
 	{
 		print("on sale:" + id);
 		global::player_data.cg.coin += game_data.be.onsale_data[global::player_data.onsale_data[id]].coin;
-		int num = default(int);
-		for (num = 0; num < game_data.be.onsale_data[global::player_data.onsale_data[id]].car_id.Length; num++)
+		for (int num = 0; num < game_data.be.onsale_data[global::player_data.onsale_data[id]].car_id.Length; num++)
 		{
-			int num2 = default(int);
-			num2 = game_data.be.onsale_data[global::player_data.onsale_data[id]].car_id[num];
-			global::player_data.cg.car_store.Add(num2);
+			global::player_data.cg.car_store.Add(game_data.be.onsale_data[global::player_data.onsale_data[id]].car_id[num]);
 		}
 		main_ui_show.refresh_ui();
 		main_ui_show.refresh_all_car();
@@ -329,25 +323,22 @@ public class main_ui : MonoBehaviour
 
 	public virtual void update_onsale_time()
 	{
-		TimeSpan timeSpan = default(TimeSpan);
-		timeSpan = DateTime.Parse(global::player_data.start_time).AddHours(48.0) - DateTime.Parse(DateTime.Now.ToString());
-		int num = default(int);
-		int num2 = default(int);
-		int num3 = default(int);
-		int num4 = default(int);
-		num4 = (int)timeSpan.TotalSeconds;
-		if (!(timeSpan.TotalSeconds > 0.0))
+		TimeSpan time_span = DateTime.Parse(global::player_data.start_time).AddHours(48.0) - DateTime.Parse(DateTime.Now.ToString());
+		int hours = 0;
+		int minutes = 0;
+		int seconds = 0;
+		int total_seconds = (int)time_span.TotalSeconds;
+		if (!(time_span.TotalSeconds > 0.0))
 		{
 			change_onsale_item();
 		}
 		else
 		{
-			num = num4 / 3600;
-			num2 = (num4 - num * 3600) / 60;
-			num3 = num4 - num * 3600 - num2 * 60;
+			hours = total_seconds / 3600;
+			minutes = (total_seconds - hours * 3600) / 60;
+			seconds = total_seconds - hours * 3600 - minutes * 60;
 		}
-		string time_str = null;
-		time_str = (((((num.ToString() + ":") + num2.ToString()) + ":") + num3.ToString()));
+		string time_str = hours.ToString() + ":" + minutes.ToString() + ":" + seconds.ToString();
 		main_ui_show.update_onsale_time(time_str);
 	}
 
