@@ -98,8 +98,7 @@ public class main_ui_show : MonoBehaviour
 
 	public virtual void setup_ui()
 	{
-		int num = default(int);
-		num = 0;
+		int num = 0;
 		while (num < stage_com.Length)
 		{
 			stage_com[num].text = get_stage_com(num).ToString("f2") + " %";
@@ -111,8 +110,7 @@ public class main_ui_show : MonoBehaviour
 
 	public virtual void refresh_car_shop()
 	{
-		int num = default(int);
-		num = 0;
+		int num = 0;
 		while (num < all_car_shop_button.length)
 		{
 			UnityEngine.Object.Destroy(all_car_shop_button[num] as GameObject);
@@ -136,8 +134,7 @@ public class main_ui_show : MonoBehaviour
 
 	public virtual void refresh_all_car()
 	{
-		int num = default(int);
-		num = 0;
+		int num = 0;
 		while (num < all_car_store_button.length)
 		{
 			UnityEngine.Object.Destroy(all_car_store_button[num] as GameObject);
@@ -194,8 +191,7 @@ public class main_ui_show : MonoBehaviour
 			exp.text = "----";
 		}
 		coin.text = player_data.cg.coin.ToString();
-		int num = default(int);
-		num = 0;
+		int num = 0;
 		while (num < weapon_lv.Length)
 		{
 			weapon_lv[num].text = "LV." + (player_data.cg.weapon_data[num] + 1);
@@ -207,15 +203,13 @@ public class main_ui_show : MonoBehaviour
 		{
 			mission_title[num].text = (player_data.cur_stage + 1) + " - " + (num + 1);
 			mission_time[num].text = ("BEST TIME:" + "\n" + player_data.cg.mission_data[player_data.cur_stage * 10 + num].best_time + " s");
-			int num2 = default(int);
-			for (num2 = 0; num2 < 3; num2++)
+			for (int j = 0; j < 3; j++)
 			{
-				mission_star[num].star[num2].SetActive(false);
+				mission_star[num].star[j].SetActive(false);
 			}
-			int num3 = default(int);
-			for (num3 = 0; num3 < player_data.cg.mission_data[player_data.cur_stage * 10 + num].star; num3++)
+			for (int j = 0; j < player_data.cg.mission_data[player_data.cur_stage * 10 + num].star; j++)
 			{
-				mission_star[num].star[num3].SetActive(true);
+				mission_star[num].star[j].SetActive(true);
 			}
 			if (player_data.cur_stage != 0 || num != 0)
 			{
@@ -321,43 +315,39 @@ public class main_ui_show : MonoBehaviour
 
 	public virtual string get_car_name(int id)
 	{
-		string result0 = null;
+		string name = null;
 		if (id < 10)
 		{
-			result0 = ("car_0" + id);
+			name = "car_0" + id;
 		}
 		else
 		{
-			result0 = ("car_" + id);
+			name = "car_" + id;
 		}
-		return result0;
+		return name;
 	}
 
 	public virtual string get_weapon_name(int id)
 	{
-		string result = null;
-		result = ("weapon_" + id);
-		return result;
+		return "weapon_" + id;
 	}
 
 	public virtual string get_weapon_des(int id)
 	{
-		string result = null;
-		result = ("LV:" + (player_data.cg.weapon_data[id] + 1) + "\n");
+		string result = "LV:" + (player_data.cg.weapon_data[id] + 1) + "\n";
 		result += "DAMAGE:" + "\n" + (game_data.be.weapon_data[id].damage + game_data.be.weapon_data[id].damage_upgrade * player_data.cg.weapon_data[id]).ToString("f1");
 		return result;
 	}
 
 	public virtual float get_stage_com(int stage_in)
 	{
-		float num = default(float);
-		int num2 = default(int);
-		for (num2 = 0; num2 < 10; num2++)
+		float com = 0;
+		for (int i = 0; i < 10; i++)
 		{
-			num += player_data.cg.mission_data[stage_in * 10 + num2].star;
+			com += player_data.cg.mission_data[stage_in * 10 + i].star;
 		}
-		num = num / 30f * 100f;
-		return num;
+		com = com / 30f * 100f;
+		return com;
 	}
 
 	public virtual void show_rating_bar()
@@ -395,9 +385,7 @@ public class main_ui_show : MonoBehaviour
 
 	public virtual void back_car_store()
 	{
-		UITweener uITweener = null;
-		uITweener = car_store_bar.GetComponent<UITweener>();
-		uITweener.Play(false);
+		car_store_bar.GetComponent<UITweener>().Play(false);
 		NGUITools.PlaySound(audioClip, 1 - PlayerPrefs.GetInt("sound"), 1f);
 	}
 
