@@ -131,8 +131,7 @@ public class car_button : MonoBehaviour{
 	
 	
 	public virtual void setup_button_name(){
-		int show_id;
-		show_id=car_id;
+		int show_id=car_id;
 		
 		if(flip_sort)show_id=99-show_id;
 		
@@ -160,9 +159,7 @@ public class car_button : MonoBehaviour{
 	}
 	
 	public virtual string get_weapon_name(int id){
-		string name=null;
-		name="weapon_"+id.ToString();
-		return name;
+		return "weapon_"+id.ToString();
 	}  
 	
 	public virtual new void Start(){}

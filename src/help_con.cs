@@ -37,10 +37,9 @@ public class help_con : MonoBehaviour
 
 	public virtual void close_all()
 	{
-		GameObject[] tempArray = help_bar;
-		foreach (GameObject tempitem in tempArray)
+		foreach (GameObject bar in help_bar)
 		{
-			tempitem.SetActive(false);
+			bar.SetActive(false);
 		}
 	}
 

@@ -149,8 +149,7 @@ public class lduniad : MonoBehaviour{
 		is_ad_in_download[id]=true;
 		
 		
-		WWW www = null;
-		www = new WWW(url);
+		WWW www = new WWW(url);
 		yield return www;
 		if(string.IsNullOrEmpty(www.error) && www.texture){
 			if(!ad_tex[id])print("add ad tex!");

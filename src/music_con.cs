@@ -6,10 +6,6 @@ using UnityEngine;
 [Serializable]
 public class music_con : MonoBehaviour
 {
-	public music_con()
-	{
-	}
-
 	public virtual void check()
 	{
 		if (player_data.music == 0)

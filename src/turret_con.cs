@@ -73,8 +73,7 @@ public class turret_con : MonoBehaviour
 				target_dis = 999999;
 				all_target = GameObject.FindGameObjectsWithTag( enemy_tag );
 				foreach( GameObject T in all_target ){
-					float t_dis;
-					t_dis = Vector3.Distance( transform.position , T.transform.position );
+					float t_dis = Vector3.Distance( transform.position , T.transform.position );
 					if ( t_dis < target_dis && t_dis < attack_dis ){
 						target = T;
 						target_dis = t_dis;
@@ -113,13 +112,11 @@ public class turret_con : MonoBehaviour
 			fire_effect.transform.localScale = effect_scale;	
 			
 			if ( paodan ){
-				GameObject go=null;
 				
-				go = Instantiate( paodan , paodan.transform.position , paodan.transform.rotation) as GameObject;
+				GameObject go = Instantiate( paodan , paodan.transform.position , paodan.transform.rotation) as GameObject;
 				
-				paodan_con g=null;
 				
-				g = go.GetComponent<paodan_con>();
+				paodan_con g = go.GetComponent<paodan_con>();
 				
 				g.enemy_tag = enemy_tag;
 				
@@ -138,9 +135,8 @@ public class turret_con : MonoBehaviour
 			}else{
 				RaycastHit hit;
 				state_con s = null;
-				float firetrail_dis = 0;
 				// With no hit, the trail runs the full 100-unit ray range.
-				firetrail_dis = 100;
+				float firetrail_dis = 100;
 				
 				if ( Physics.Raycast(transform.root.position + Vector3.up * 2  , transform.forward , out hit , 100 ) ){
 					firetrail_dis = hit.distance;

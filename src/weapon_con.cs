@@ -18,22 +18,19 @@ public class weapon_con : MonoBehaviour
 			turret_speed = 1;
 			weapon[weapon_id].last_fire_time = Time.time;
 			weapon[weapon_id].fire_effect.transform.localScale = weapon[weapon_id].effect_scale;	
-			Vector3 rand_dir=new Vector3();
 			
 			// Each axis offset lies in [-rand_dir_multi/2, rand_dir_multi/2].
-			rand_dir = new Vector3( (0.5f - Random.value) * weapon[weapon_id].rand_dir_multi , (0.5f - Random.value) * weapon[weapon_id].rand_dir_multi, (0.5f - Random.value) * weapon[weapon_id].rand_dir_multi);
+			Vector3 rand_dir = new Vector3( (0.5f - Random.value) * weapon[weapon_id].rand_dir_multi , (0.5f - Random.value) * weapon[weapon_id].rand_dir_multi, (0.5f - Random.value) * weapon[weapon_id].rand_dir_multi);
 			
 			
 			
-			Vector3 local_dir=new Vector3();
-			
-			Vector3 fire_position=new Vector3();
 			
 			
-			local_dir = weapon[weapon_id].fire_effect.transform.forward + rand_dir;
+			
+			Vector3 local_dir = weapon[weapon_id].fire_effect.transform.forward + rand_dir;
 			
 			// The origin is shifted by six times the spread offset.
-			fire_position = weapon[weapon_id].fire_effect.transform.position + rand_dir * 6;
+			Vector3 fire_position = weapon[weapon_id].fire_effect.transform.position + rand_dir * 6;
 			
 			float distance = 100;
 						
@@ -81,13 +78,11 @@ public class weapon_con : MonoBehaviour
 				
 
 			}else{
-				GameObject go=null;
 				
-				go = Instantiate( weapon[weapon_id].paodan , weapon[weapon_id].paodan.transform.position , weapon[weapon_id].paodan.transform.rotation) as GameObject;
+				GameObject go = Instantiate( weapon[weapon_id].paodan , weapon[weapon_id].paodan.transform.position , weapon[weapon_id].paodan.transform.rotation) as GameObject;
 				
-				paodan_con g=null;
 				
-				g = go.GetComponent<paodan_con>();
+				paodan_con g = go.GetComponent<paodan_con>();
 				
 				g.enemy_tag = tag;
 				
