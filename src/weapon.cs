@@ -23,12 +23,12 @@ public class Weapon {
  
   public virtual void  turn_off (){
   	weapon_obj.SetActive(false);
-  	fire_effect.transform.localScale = new Vector3(0,0,0);
+  	fire_effect.transform.localScale = Vector3.zero;
   }
   
   public virtual void  turn_on (){
   	weapon_obj.SetActive(true);
-  	fire_effect.transform.localScale = new Vector3(0,0,0);
+  	fire_effect.transform.localScale = Vector3.zero;
   	// -10 makes the first shot after switching available at once for any fire_cd up to 10 s.
   	last_fire_time = -10;
   	in_reloading = false;

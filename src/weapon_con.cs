@@ -182,7 +182,7 @@ public class weapon_con : MonoBehaviour
 
 	void Update ()
 	{
-		 weapon[weapon_id].fire_effect.transform.localScale = Vector3.Lerp( weapon[weapon_id].fire_effect.transform.localScale  , new Vector3(0,0,0), Time.deltaTime * 8);
+		 weapon[weapon_id].fire_effect.transform.localScale = Vector3.Lerp( weapon[weapon_id].fire_effect.transform.localScale  , Vector3.zero, Time.deltaTime * 8);
 		 
 		 // After a slot 4 shot, its turret spins from 1000°/s and slows as turret_speed decays
 		 // toward 0.
