@@ -121,12 +121,12 @@ public class main_ui_show : MonoBehaviour
 		while (num < game_data.be.car_data.Length)
 		{
 			car_button.setup_car_shop_button(num);
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(car_button.gameObject, car_button.transform.position, car_button.transform.rotation);
-			gameObject.transform.parent = car_button.transform.parent;
-			gameObject.transform.localPosition = car_button.transform.localPosition;
-			gameObject.transform.localScale = car_button.transform.localScale;
-			gameObject.SetActive(true);
-			all_car_shop_button.Add(gameObject);
+			GameObject new_button = (GameObject)UnityEngine.Object.Instantiate(car_button.gameObject, car_button.transform.position, car_button.transform.rotation);
+			new_button.transform.parent = car_button.transform.parent;
+			new_button.transform.localPosition = car_button.transform.localPosition;
+			new_button.transform.localScale = car_button.transform.localScale;
+			new_button.SetActive(true);
+			all_car_shop_button.Add(new_button);
 			num++;
 		}
 		car_shop_uigrid.enabled = true;
@@ -145,12 +145,12 @@ public class main_ui_show : MonoBehaviour
 		while (num < player_data.cg.car_store.length)
 		{
 			car_store_buton.setup_select_car_button((int)player_data.cg.car_store[num]);
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(car_store_buton.gameObject, car_store_buton.transform.position, car_store_buton.transform.rotation);
-			gameObject.transform.parent = car_store_buton.transform.parent;
-			gameObject.transform.localPosition = car_store_buton.transform.localPosition;
-			gameObject.transform.localScale = car_store_buton.transform.localScale;
-			gameObject.SetActive(true);
-			all_car_store_button.Add(gameObject);
+			GameObject new_button = (GameObject)UnityEngine.Object.Instantiate(car_store_buton.gameObject, car_store_buton.transform.position, car_store_buton.transform.rotation);
+			new_button.transform.parent = car_store_buton.transform.parent;
+			new_button.transform.localPosition = car_store_buton.transform.localPosition;
+			new_button.transform.localScale = car_store_buton.transform.localScale;
+			new_button.SetActive(true);
+			all_car_store_button.Add(new_button);
 			num++;
 		}
 		car_store_uigrid.enabled = true;
@@ -166,12 +166,12 @@ public class main_ui_show : MonoBehaviour
 		while (num < player_data.cg.car_store.length)
 		{
 			car_show_button.setup_show_car_icon((int)player_data.cg.car_store[num]);
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(car_show_button.gameObject, car_show_button.transform.position, car_show_button.transform.rotation);
-			gameObject.transform.parent = car_show_button.transform.parent;
-			gameObject.transform.localPosition = car_show_button.transform.localPosition;
-			gameObject.transform.localScale = car_show_button.transform.localScale;
-			gameObject.SetActive(true);
-			all_car_show_button.Add(gameObject);
+			GameObject new_button = (GameObject)UnityEngine.Object.Instantiate(car_show_button.gameObject, car_show_button.transform.position, car_show_button.transform.rotation);
+			new_button.transform.parent = car_show_button.transform.parent;
+			new_button.transform.localPosition = car_show_button.transform.localPosition;
+			new_button.transform.localScale = car_show_button.transform.localScale;
+			new_button.SetActive(true);
+			all_car_show_button.Add(new_button);
 			num++;
 		}
 		car_show_uigrid.enabled = true;
